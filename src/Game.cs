@@ -709,13 +709,13 @@ public class Game : MonoBehaviour
         // curved shot gets extra reach.
         Power.y = Vector2.Distance(new Vector2(0, 25.6133f), new Vector2(Ball.transform.position.x, Ball.transform.position.z)) * 0.956f + Mathf.Abs(Power.x) / 2;
 
-        // Rotates the (sideways, forward) pair by the camera yaw into world x and z, so "forward"
-        // points along the camera heading at the goal.
-        Power = new Vector2(Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.y + Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.x, -Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.x + Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.y);
-		
         // Only the untransformed sideways value is sent. The receiver rebuilds the forward speed
         // and rotation from its own copy of the opponent ball's position.
         Menus.GameCenterSend("Camera", "ReceiveKickOpp", Power.x.ToString(), true);
+
+        // Rotates the (sideways, forward) pair by the camera yaw into world x and z, so "forward"
+        // points along the camera heading at the goal.
+        Power = new Vector2(Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.y + Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.x, -Mathf.Sin(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.x + Mathf.Cos(transform.eulerAngles.y * Mathf.Deg2Rad) * Power.y);
 		
 		// The upward speed of 13.9 is fixed for every kick. Only the x/z speeds vary, and the spin
 		// follows from them.

@@ -35,6 +35,8 @@ public static class Loc
         { "Trophies", "Trophies" },
         { "Completion", "Completion" },
         { "Level", "Level" },
+        { "Accuracy", "Accuracy" },
+        { "Power", "Power" },
         { "Yes", "Yes" },
         { "No", "No" },
         { "OK", "OK" },

@@ -335,7 +335,7 @@ public class Menus : MonoBehaviour
 
             // The one who listens draws the seed; the other takes its negative, so each sees the
             // other on the opposite half.
-            for (float Waited = 0; Waited < SearchSeconds && Realtime != null && (OpponentHello == null || (!Realtime.IsHost && OpponentSeed == 0)); Waited += Time.deltaTime)
+            for (float Waited = 0; Waited < SearchSeconds && Realtime != null && (!SaidHello || OpponentHello == null || (!Realtime.IsHost && OpponentSeed == 0)); Waited += Time.deltaTime)
             {
                 if (Realtime.Connected && !SaidHello)
                 {
@@ -355,7 +355,7 @@ public class Menus : MonoBehaviour
                 ReceiveRealtime();
             }
 
-            if (Realtime != null && OpponentHello != null && (Realtime.IsHost || OpponentSeed != 0))
+            if (Realtime != null && SaidHello && OpponentHello != null && (Realtime.IsHost || OpponentSeed != 0))
             {
                 FoundOpponent = true;
                 IsFriendMatch = Invite;
