@@ -373,6 +373,9 @@ public class Menus : MonoBehaviour
 
         if (!FoundOpponent)
         {
+            // The game server's answer takes a frame at the least.
+            yield return null;
+
             string[] Recording = GameServer.Recording(PlayerName);
 
             if (Recording == null)

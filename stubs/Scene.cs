@@ -39,7 +39,7 @@ public static class Scene
     static readonly string[] Groups = Menus.MenuGroups.Concat(new[]
     {
         "Main", "Ticker", "Popup", "PopupExit", "PopupTwo1", "PopupTwo2", "GameOverRematch", "GameOverQuit",
-        "PlayoffsNonChampionship", "PlayoffsChampionship",
+        "GameOverShare", "PlayoffsNonChampionship", "PlayoffsChampionship",
     }).ToArray();
 
     // Where the name alone would place an object elsewhere.
