@@ -73,7 +73,6 @@ public static class GameCenter
             try
             {
                 Listener = new TcpListener(IPAddress.Loopback, port);
-                Listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
                 Listener.Start(1);
                 IsHost = true;
                 Listener.AcceptTcpClientAsync().ContinueWith(t => { if (t.IsCompletedSuccessfully) Begin(t.Result); });

@@ -185,6 +185,7 @@ public class JobTests
         s.Wait(3.5f);
         Assert.True(s.PlayOut(true));
         Assert.Equal("You won the championship!", Text("PopupBody"));
+        Assert.Equal(20, Game.Sport.Ssn_CurWeek());
         Assert.True(Coins >= coins + 500);
 
         s.Tap("PopupExit");
