@@ -451,8 +451,13 @@ public class Menus : MonoBehaviour
                 OpponentSeed = int.Parse(Fields[1]);
             else if (Fields[0] == "REMATCH")
                 OpponentWantsRematch = true;
-            else if (Fields[0] == "MSG" && GameObject.Find(Fields[1]) != null)
-                GameObject.Find(Fields[1]).SendMessage(Fields[2], Fields[3]);
+            else if (Fields[0] == "MSG")
+            {
+                GameObject Target = GameObject.Find(Fields[1]);
+
+                if (Target != null)
+                    Target.SendMessage(Fields[2], Fields[3]);
+            }
         }
 
         bool MidMatch = GameMode != 0 && !GameEnded;

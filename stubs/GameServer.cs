@@ -58,8 +58,8 @@ public static class GameServer
     /// <summary>The players who have met this one, through a recording either way.</summary>
     public static int Friends(string player)
     {
-        return Read("plays.txt").Where(p => p[1] == player).Select(p => p[0])
-            .Union(Read("plays.txt").Where(p => p[0] == player).Select(p => p[1])).Count();
+        List<string[]> plays = Read("plays.txt");
+        return plays.Where(p => p[1] == player).Select(p => p[0]).Union(plays.Where(p => p[0] == player).Select(p => p[1])).Count();
     }
 
     /// <summary>The share of all recorded plays that went against this player's recordings, in percent.</summary>

@@ -87,13 +87,6 @@ namespace UnityEngine
             Input.MouseDown = false;
         }
 
-        /// <summary>Steps frames for the given game time.</summary>
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Math.Round(seconds / Time.deltaTime); i++)
-                Step();
-        }
-
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string name)
         {
             Coroutine c = new Coroutine { Owner = owner, Name = name };

@@ -202,9 +202,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying;
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
@@ -352,7 +351,6 @@ namespace UnityEngine
         public static string GetString(string key) { return All.TryGetValue(key, out string v) ? v : ""; }
         public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
         public static int GetInt(string key) { int.TryParse(GetString(key), out int v); return v; }
-        public static bool HasKey(string key) { return All.ContainsKey(key); }
 
         public static void Save()
         {
