@@ -854,7 +854,7 @@ public class Game : MonoBehaviour
 
                 // Reaching WorldPositions.Length makes ends the match early. SpawnBall clamps its
                 // index, so there is never a spot past the last one.
-                if (YourScore == WorldPositions.Length)
+                if (YourScore == WorldPositions.Length && Menus.GameEnded != True)
                     StartCoroutine(GameOver());
 
                 KickSource.PlayOneShot(Swish, 1);
@@ -1575,6 +1575,7 @@ public class Game : MonoBehaviour
         }
 
         StopCoroutine("SimMatch");
+        StopCoroutine("RunTimer");
 
         Menus.Score("gamesPlayed");
 

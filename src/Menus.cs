@@ -103,7 +103,7 @@ public class Menus : MonoBehaviour
 
     public virtual void Sho(string Name)
     {
-        Get(Name).SetActive(true);
+        Get(Name).SetActiveRecursively(true);
     }
 
     public virtual void Hid(string Name)
@@ -552,6 +552,7 @@ public class Menus : MonoBehaviour
 
         Saver.Set("code", GameServer.Register(PlayerName));
         Saver.Set("friends", GameServer.Friends(PlayerName));
+        Saver.Set("NumberOfFriendsWhoEnteredYourCode", Saver.GetInt("friends"));
         Saver.Set("Popularity", GameServer.Popularity(PlayerName));
         Saver.Save();
 
@@ -761,7 +762,7 @@ public class Menus : MonoBehaviour
 
     public virtual void ShareTwitter(string Text)
     {
-        Application.OpenURL("https://twitter.com/intent/tweet?text=" + WWW.EscapeURL(Text));
+        Application.OpenURL("https://twitter.com/intent/tweet?text=" + Text.Replace(" ", "+"));
     }
     #endregion
 }

@@ -48,6 +48,15 @@ namespace UnityEngine
         public bool active { get { return ActiveSelf; } set { ActiveSelf = value; } }
         public void SetActive(bool value) { ActiveSelf = value; }
 
+        /// <summary>Sets this object and everything under it active or not.</summary>
+        public void SetActiveRecursively(bool value)
+        {
+            foreach (GameObject o in Player.Objects)
+                for (Transform part = o.transform; part != null; part = part.parent)
+                    if (part == transform)
+                        o.ActiveSelf = value;
+        }
+
         public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
 
         public Component AddComponent(Type type)

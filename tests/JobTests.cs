@@ -33,10 +33,13 @@ public class JobTests
         Assert.True(Shown("Play"));
         Assert.Equal(new[] { "50", "Level 1", "0", "0%" }, new[] { "TickerCurrency", "TickerLevel", "TickerFriends", "TickerPopularity" }.Select(Text));
 
-        new Session(data: s.Data, tutorial: false);
+        Recording("alice", "");
+        GameServer.Recording("bob");
+        Session again = new Session(data: s.Data, tutorial: false);
         Assert.False(Shown("Popup"));
         Assert.True(Shown("Play"));
-        Assert.Equal("50", Text("TickerCurrency"));
+        Assert.Contains("[game center] achievement friend1: 100%", again.Printed.ToString());
+        Assert.Equal("70", Text("TickerCurrency"));
     }
 
     [Fact]
@@ -158,7 +161,8 @@ public class JobTests
 
         s.Tap("SeasonRPlay");
         s.Wait(3.5f);
-        bool won = s.PlayOut(true);
+        bool won = s.PlayOut(true, 1.66f);
+        s.Wait(10);
         s.Tap("GameOverContinue");
         Assert.Equal("Week: 3/16", Text("SeasonRWeek"));
         Assert.Equal(won ? 1 : 0, Game.Sport.Ssn_WinsForTeam(5));
@@ -183,7 +187,9 @@ public class JobTests
         int coins = Coins;
         s.Tap("SeasonPPlay");
         s.Wait(3.5f);
-        Assert.True(s.PlayOut(true));
+        Assert.True(s.PlayOut(true, 1.7f));
+        s.Wait(10);
+        Assert.Equal(2, Saver.GetInt("gamesPlayed"));
         Assert.Equal("You won the championship!", Text("PopupBody"));
         Assert.Equal(20, Game.Sport.Ssn_CurWeek());
         Assert.True(Coins >= coins + 500);
@@ -346,7 +352,7 @@ public class JobTests
     public void GameOverExtras()
     {
         Session s = new Session();
-        Recording("carol", "3,0,,3,0,,3,0,,3,0,,3,0,,3,0");
+        Recording("carol ann", "3,0,,3,0,,3,0,,3,0,,3,0,,3,0");
         Saver.Set("totalWins", 1);
         s.Tap("PlayExhibition");
         s.Wait(4.5f);
@@ -355,7 +361,7 @@ public class JobTests
         s.Tap("GameOverShareTwitter");
         s.Tap("GameOverShareFacebook");
         Assert.Equal(experience + 100, Saver.GetInt("Experience"));
-        Assert.Contains("[open url] https://twitter.com/intent/tweet?text=I+beat+carol+in+Swipe+Duel", s.Printed.ToString());
+        Assert.Contains("[open url] https://twitter.com/intent/tweet?text=I+beat+carol+ann+in+Swipe+Duel", s.Printed.ToString());
         int coins = Coins;
         int video = int.Parse(Text("GameOverVideoValue"));
         s.Tap("GameOverVideo");
@@ -367,6 +373,7 @@ public class JobTests
         s.Tap("PlayExhibition");
         s.Wait(4.5f);
         s.PlayOut(false);
+        Assert.True(Shown("GameOverShareTwitter") && Shown("GameOverShareFacebook"));
         s.Tap("GameOverQuit");
         Assert.Contains("[ad] interstitial at menu return", s.Printed.ToString());
     }

@@ -52,14 +52,14 @@ public class Session
         GameServer.Report(player, "0,,,1,,,0", kicks);
     }
 
-    /// <summary>Plays the match out: straight shots each time the ball is back, or none; true when it was won.</summary>
-    public bool PlayOut(bool shoot)
+    /// <summary>Plays the match out: straight shots every so many seconds, or none; true when it was won.</summary>
+    public bool PlayOut(bool shoot, float every = 1.8f)
     {
         for (int i = 0; i < 200 && !Shown("GameOver"); i++)
         {
             if (shoot)
                 Driver.Swipe(0, 200);
-            Wait(1.8f);
+            Wait(every);
         }
         return Shown("GameOverVictory");
     }
