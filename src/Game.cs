@@ -918,7 +918,7 @@ public class Game : MonoBehaviour
                             {
                                 OpponentScore("1");
 
-                                if (OppScore == WorldPositions.Length)
+                                if (OppScore == WorldPositions.Length && Menus.GameEnded != True)
                                     StartCoroutine(GameOver());
 
                                 ConsecutiveMakesOpp++;

@@ -62,7 +62,7 @@ public class JobTests
     public void ExhibitionAgainstARecording()
     {
         Session s = new Session();
-        Recording("carol", "0,0,,2,0,,2,0,,2,0,,2,0,,2,0");
+        Recording("carol", string.Join(",,", Enumerable.Repeat("1.5,0", 30)));
         s.Tap("PlayExhibition");
         Assert.True(Shown("Loading"));
         Assert.Equal("0/0", Text("LoadingMatchText"));
@@ -86,6 +86,8 @@ public class JobTests
         Assert.Equal(Coins.ToString(), Text("GameOverCoinFinal"));
         Assert.Equal(100, App.Achievements[0].Progress);
         Assert.Equal("alice", GameServer.Recording("carol")[0]);
+        Assert.Equal(1, Saver.GetInt("gamesPlayed"));
+        Assert.Equal("25\n1", Text("GameOverScores"));
 
         s.Tap("GameOverRematch");
         Assert.True(Menus.IsRematch);
