@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -88,9 +89,9 @@ public class Driver
         if (words[0] == "tap" && words.Length == 2)
             Tap(words[1]);
         else if (words[0] == "swipe" && words.Length == 3)
-            Swipe(float.Parse(words[1]), float.Parse(words[2]));
+            Swipe(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
         else if (words[0] == "wait" && words.Length == 2)
-            Wait(float.Parse(words[1]));
+            Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
         else if (words[0] == "show")
             Console.WriteLine(Show());
         else

@@ -5,6 +5,7 @@ using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -711,7 +712,7 @@ public class Game : MonoBehaviour
 
         // Only the untransformed sideways value is sent. The receiver rebuilds the forward speed
         // and rotation from its own copy of the opponent ball's position.
-        Menus.GameCenterSend("Camera", "ReceiveKickOpp", Power.x.ToString(), true);
+        Menus.GameCenterSend("Camera", "ReceiveKickOpp", Power.x.ToString(CultureInfo.InvariantCulture), true);
 
         // Rotates the (sideways, forward) pair by the camera yaw into world x and z, so "forward"
         // points along the camera heading at the goal.
@@ -734,12 +735,12 @@ public class Game : MonoBehaviour
         // positions their own rotation.
         float Rot = Mathf.Atan2(-BallOpp.transform.position.x, -BallOpp.transform.position.z + 25.613f);
 
-        Power.x = float.Parse(message);
+        Power.x = float.Parse(message, CultureInfo.InvariantCulture);
         Power.y = Vector2.Distance(new Vector2(0, 25.6133f), new Vector2(BallOpp.transform.position.x, BallOpp.transform.position.z)) * 0.956f + Mathf.Abs(Power.x) / 2;
 
         Power = new Vector2(Mathf.Sin(Rot) * Power.y + Mathf.Cos(Rot) * Power.x, Mathf.Sin(Rot) * Power.x + Mathf.Cos(Rot) * Power.y);
 
-        StartCoroutine("KickOpp", Power.x + "," + Power.y);
+        StartCoroutine("KickOpp", Power.x.ToString(CultureInfo.InvariantCulture) + "," + Power.y.ToString(CultureInfo.InvariantCulture));
     }
     public virtual IEnumerator KickOpp(string message)
     {
@@ -778,7 +779,7 @@ public class Game : MonoBehaviour
         // The message is "x,y" in world velocity, as built by ReceiveKickOpp and SimKickOpp.
         string[] AllData = message.Split(new[] { ',' });
 
-        Vector2 SwipeDirectionOpp = new Vector2(float.Parse(AllData[0]), float.Parse(AllData[1]));
+        Vector2 SwipeDirectionOpp = new Vector2(float.Parse(AllData[0], CultureInfo.InvariantCulture), float.Parse(AllData[1], CultureInfo.InvariantCulture));
 
         BallOpp.GetComponent<Rigidbody>().velocity = new Vector3(SwipeDirectionOpp.x, 13.9f, SwipeDirectionOpp.y);
         BallOpp.GetComponent<Rigidbody>().angularVelocity = new Vector3(-SwipeDirectionOpp.y / 14, SwipeDirectionOpp.x / 8);
@@ -803,7 +804,7 @@ public class Game : MonoBehaviour
 
         Power = new Vector2(Mathf.Sin(Rot) * Power.y + Mathf.Cos(Rot) * Power.x, Mathf.Sin(Rot) * Power.x + Mathf.Cos(Rot) * Power.y);
 
-        StartCoroutine(KickOpp(Power.x + "," + Power.y));
+        StartCoroutine(KickOpp(Power.x.ToString(CultureInfo.InvariantCulture) + "," + Power.y.ToString(CultureInfo.InvariantCulture)));
     }
     public virtual IEnumerator DetectResult()
     {
@@ -1811,7 +1812,7 @@ public class Game : MonoBehaviour
 
         // The coins are added at once inside GameOverCoinCount. Only the on-screen count-up is
         // gradual.
-        StartCoroutine(GameOverCoinCount(CoinsVictory + CoinsWinStreak + BonusCoins));
+        StartCoroutine("GameOverCoinCount", CoinsVictory + CoinsWinStreak + BonusCoins);
 		
 		//Wait for the share menu
         bool HasShared = false;
@@ -1984,6 +1985,9 @@ public class Game : MonoBehaviour
         ConsecutiveMakesOpp = 0;
 
         AcceptOppKick = false;
+
+        Makes = 0;
+        Misses = 0;
     }
     public virtual void MatchPrefixGenerate()
     {
@@ -2002,9 +2006,9 @@ public class Game : MonoBehaviour
         // The prefix is "ball,,,resistance,,,popularity". MatchPrefixOpponent reads the same three
         // fields in this order.
         if (Settings.IsPro != true && Application.platform == RuntimePlatform.IPhonePlayer)
-            Menus.MatchPrefix = MatchPastEquipment[0] + ",,," + YourResistance + ",,," + PopularityiOS();
+            Menus.MatchPrefix = MatchPastEquipment[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + PopularityiOS();
         else
-            Menus.MatchPrefix = MatchPastEquipment[0] + ",,," + YourResistance + ",,," + Saver.GetInt("Popularity");
+            Menus.MatchPrefix = MatchPastEquipment[0] + ",,," + YourResistance.ToString(CultureInfo.InvariantCulture) + ",,," + Saver.GetInt("Popularity");
     }
     public virtual void MatchPrefixOpponent(Array OpponentPrefix)
     {
@@ -2012,7 +2016,7 @@ public class Game : MonoBehaviour
         {
             ChooseBall(false, int.Parse((string)OpponentPrefix[0]));
 
-            OppResistance = float.Parse((string)OpponentPrefix[1]);
+            OppResistance = float.Parse((string)OpponentPrefix[1], CultureInfo.InvariantCulture);
 
             OpponentPopularity = int.Parse((string)OpponentPrefix[2]);
 
@@ -2033,7 +2037,7 @@ public class Game : MonoBehaviour
             KickData = OppMatchParams[i].Split(new[] { ',' });
 
             if (i != 1)
-                yield return new WaitForSeconds(float.Parse(KickData[0]));
+                yield return new WaitForSeconds(float.Parse(KickData[0], CultureInfo.InvariantCulture));
             else if (UnityEngine.Random.Range(0f, 1f) <= 0.85f)
                 yield return new WaitForSeconds(UnityEngine.Random.Range(0f, 0.3f));
             else
@@ -2055,7 +2059,7 @@ public class Game : MonoBehaviour
             {
                 KickData = OppMatchParams[i].Split(new[] { ',' });
 
-                yield return new WaitForSeconds(float.Parse(KickData[0]));
+                yield return new WaitForSeconds(float.Parse(KickData[0], CultureInfo.InvariantCulture));
 
                 while (!AcceptOppKick)
                     yield return null;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Array = UnityScript.Lang.Array;
@@ -424,7 +425,7 @@ public class Menus : MonoBehaviour
 
     public virtual string MultiplayerTrimValue(float Value, int Places)
     {
-        return Math.Round(Value, Places).ToString();
+        return Math.Round(Value, Places).ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>Arrives on the other player's copy as SendMessage(Method, Argument) on the named object.</summary>

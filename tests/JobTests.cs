@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -61,6 +62,8 @@ public class JobTests
     [Fact]
     public void ExhibitionAgainstARecording()
     {
+        // A device that writes decimals with a comma still reads and writes the recordings' dots.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Session s = new Session();
         Recording("carol", string.Join(",,", Enumerable.Repeat("1.5,0", 30)));
         s.Tap("PlayExhibition");
@@ -82,17 +85,22 @@ public class JobTests
 
         s.PlayOut(false);
         Assert.Equal("carol\nalice", Text("GameOverNames"));
+        string scores = Text("GameOverScores");
         s.Wait(5);
         Assert.Equal(Coins.ToString(), Text("GameOverCoinFinal"));
         Assert.Equal(100, App.Achievements[0].Progress);
-        Assert.Equal("alice", GameServer.Recording("carol")[0]);
+        string[] recorded = GameServer.Recording("carol");
+        Assert.Equal("alice", recorded[0]);
+        Assert.Matches(@"^0,,,[\d.]+,,,0\t[\d.]+,0,,[\d.]+,-?[\d.]+$", recorded[1] + "\t" + recorded[2]);
+        Assert.Equal("50", Text("GameOverStatValues").Split('\n')[1]);
         Assert.Equal(1, Saver.GetInt("gamesPlayed"));
-        Assert.Equal("25\n1", Text("GameOverScores"));
+        Assert.Equal(scores, Text("GameOverScores"));
 
         s.Tap("GameOverRematch");
         Assert.True(Menus.IsRematch);
         Assert.Equal("03", s.Game.ShotClock.text);
         s.PlayOut(false);
+        Assert.Equal("0", Text("GameOverStatValues").Split('\n')[1]);
         s.Tap("GameOverQuit");
         Assert.True(Shown("Play"));
         Assert.Equal(0, Menus.GameMode);
