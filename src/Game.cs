@@ -18,33 +18,33 @@ public class Game : MonoBehaviour
 	public static Sports Sport;
 	
 	//Gamecontrol
-    public GameObject Ball = default(UnityEngine.GameObject);
+    public GameObject Ball;
 
-    public GameObject BallOpp = default(UnityEngine.GameObject);
+    public GameObject BallOpp;
 	
-	public Transform Shadow = default(UnityEngine.Transform);
+	public Transform Shadow;
 	
-	public Transform ShadowOpp = default(UnityEngine.Transform);
+	public Transform ShadowOpp;
  
-    public GameObject YourFire = default(UnityEngine.GameObject);
+    public GameObject YourFire;
 
-    public GameObject OppFire = default(UnityEngine.GameObject);
+    public GameObject OppFire;
 	
-	public GameObject FlareObject = default(UnityEngine.GameObject);
+	public GameObject FlareObject;
 	
-	public Material ShadowMat = default(UnityEngine.Material);
+	public Material ShadowMat;
 	
-	public Material ShadowMatOpp = default(UnityEngine.Material);
+	public Material ShadowMatOpp;
 	
-	public Material BallMat = default(UnityEngine.Material);
+	public Material BallMat;
 	
-	public Material BallOppMat = default(UnityEngine.Material);
+	public Material BallOppMat;
 
-    public Material YourTrailMat = default(UnityEngine.Material);
+    public Material YourTrailMat;
 	
-	public Material OppTrailMat = default(UnityEngine.Material);
+	public Material OppTrailMat;
 	
-	public Texture[] TrailTextures = default(UnityEngine.Texture[]);
+	public Texture[] TrailTextures;
 	
 	public GameObject Popup;
 	
@@ -54,9 +54,9 @@ public class Game : MonoBehaviour
 
     public GUITexture[] Drawers;
 
-    public GUITexture DrawerTickerLeft = default(UnityEngine.GUITexture);
+    public GUITexture DrawerTickerLeft;
 
-    public GUITexture DrawerTickerRight = default(UnityEngine.GUITexture);
+    public GUITexture DrawerTickerRight;
 
     int DrawerClosed;
 
@@ -352,7 +352,7 @@ public class Game : MonoBehaviour
 		
         // The shooting spots in order, as (x, z). Index n is used after n makes, so the list
         // length is also the number of makes that ends a match early.
-        WorldPositions = new UnityEngine.Vector2[] { new UnityEngine.Vector2(0.4f, 16f), new UnityEngine.Vector2(5, 20f), new UnityEngine.Vector2(5, 24f), new UnityEngine.Vector2(9f, 25f), new UnityEngine.Vector2(8.8f, 19.9f), new UnityEngine.Vector2(5.1f, 14.9f), new UnityEngine.Vector2(0.4f, 13.5f), new UnityEngine.Vector2(-4.43f, 14.58f), new UnityEngine.Vector2(-8.25f, 19.3f), new UnityEngine.Vector2(-8.9f, 24.2f), new UnityEngine.Vector2(-13.5f, 26f), new UnityEngine.Vector2(-13.5f, 20.1f), new UnityEngine.Vector2(-11.5f, 15.7f), new UnityEngine.Vector2(-6.3f, 11.8f), new UnityEngine.Vector2(0.4f, 10.1f), new UnityEngine.Vector2(0.4f, 8f), new UnityEngine.Vector2(0.4f, 6f), new UnityEngine.Vector2(0.4f, 4f), new UnityEngine.Vector2(0.4f, 2f), new UnityEngine.Vector2(0.4f, 0), new UnityEngine.Vector2(0.4f, -2f), new UnityEngine.Vector2(0.4f, -4f), new UnityEngine.Vector2(0.4f, -5f), new UnityEngine.Vector2(0.4f, -6f), new UnityEngine.Vector2(0.4f, -7f), new UnityEngine.Vector2(0.4f, -8f) };
+        WorldPositions = new Vector2[] { new Vector2(0.4f, 16f), new Vector2(5, 20f), new Vector2(5, 24f), new Vector2(9f, 25f), new Vector2(8.8f, 19.9f), new Vector2(5.1f, 14.9f), new Vector2(0.4f, 13.5f), new Vector2(-4.43f, 14.58f), new Vector2(-8.25f, 19.3f), new Vector2(-8.9f, 24.2f), new Vector2(-13.5f, 26f), new Vector2(-13.5f, 20.1f), new Vector2(-11.5f, 15.7f), new Vector2(-6.3f, 11.8f), new Vector2(0.4f, 10.1f), new Vector2(0.4f, 8f), new Vector2(0.4f, 6f), new Vector2(0.4f, 4f), new Vector2(0.4f, 2f), new Vector2(0.4f, 0), new Vector2(0.4f, -2f), new Vector2(0.4f, -4f), new Vector2(0.4f, -5f), new Vector2(0.4f, -6f), new Vector2(0.4f, -7f), new Vector2(0.4f, -8f) };
 
         GameOverVideoCurrencyColor = GameOverVideoValue.material.color;
 		
