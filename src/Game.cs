@@ -456,8 +456,6 @@ public class Game : MonoBehaviour
 	
 	public virtual void Update()
 	{
-        bool True = true;
-		
         if (Application.isEditor && Input.GetKeyDown("space")) //cheat code to reload the game
         {
 			StartCoroutine(Menu.LoadGame(-1));
@@ -497,7 +495,7 @@ public class Game : MonoBehaviour
 						LastTouchPosition = CurrentTouchPosition;
 						MidSwipe = true;
 					}
-					else if(MidSwipe == True)
+					else if(MidSwipe)
 					{
                         // A swipe counts as a kick only after it has travelled more than 90 points
                         // upward since the touch began. Dividing by DPI/163 turns pixels into
@@ -633,8 +631,6 @@ public class Game : MonoBehaviour
     }
     public virtual IEnumerator SpawnBallOpp()
     {
-        bool True = true;
-
         OppTrail.time = 0;
 
         float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * 57.29578f;
@@ -664,9 +660,9 @@ public class Game : MonoBehaviour
 		((ConstantForce)BallOpp.GetComponent("ConstantForce")).force = new Vector3(0, 0, 0);
         BallOpp.GetComponent<Rigidbody>().useGravity = false;
 		
-        if (IsSingle == True)
+        if (IsSingle)
         {
-            while (HoldAction == True)
+            while (HoldAction)
                 yield return null;
 
             // The simulated opponent waits for the countdown, then a delay that shrinks as
@@ -744,11 +740,9 @@ public class Game : MonoBehaviour
     }
     public virtual IEnumerator KickOpp(string message)
     {
-        bool True = true;
-
         // Kicks that arrive before SpawnBallOpp has reset the ball wait here. This keeps a new
         // kick from being applied to a ball still in flight from a previous spawn.
-        while (AcceptOppKick != True)
+        while (!AcceptOppKick)
             yield return null;
 
         OppTrail.time = 0.5f;
@@ -764,7 +758,7 @@ public class Game : MonoBehaviour
         // If the opponent's previous ball is still being tracked, its result check is cancelled
         // and the ball respawned before this kick is applied, so a fast second kick replaces the
         // first without scoring it.
-        if (OpponentBallKicked == True)
+        if (OpponentBallKicked)
         {
             StopCoroutine("DetectResultOpp");
 
@@ -808,8 +802,6 @@ public class Game : MonoBehaviour
     }
     public virtual IEnumerator DetectResult()
     {
-        bool True = true;
-
         float Timer = 0;
 
         Vector3 StartingPosition = Ball.transform.position;
@@ -821,7 +813,7 @@ public class Game : MonoBehaviour
         // Tracking ends after 3 seconds or at a result. It also ends once the ball has moved 3
         // units from the kick and dropped to 3.76 or lower. Before it moves 3 units, or while it
         // stays above 3.76, tracking goes on.
-        while (Timer < 3f && IsResult != True && (Vector3.Distance(Ball.transform.position, StartingPosition) < 3f || Ball.transform.position.y > 3.76f))
+        while (Timer < 3f && !IsResult && (Vector3.Distance(Ball.transform.position, StartingPosition) < 3f || Ball.transform.position.y > 3.76f))
         {
             Timer += Time.deltaTime;
 
@@ -831,7 +823,7 @@ public class Game : MonoBehaviour
                 if (Ball.transform.position.z > 25.2f)
                     if (Ball.transform.position.z < 26.2f)
                         if (Mathf.Abs(Ball.transform.position.x) < 0.38f)
-                            if (IsResult != True)
+                            if (!IsResult)
             {
                 MadeIt = true;
 
@@ -843,11 +835,11 @@ public class Game : MonoBehaviour
                 // Fire lights on the fourth make in a row and goes out on the next miss. In a
                 // match against a person, the remote side is told through SetFire.
                 if (ConsecutiveMakesYou > 3)
-                    if (YourFire.active != True)
+                    if (!YourFire.active)
                 {
                     Fire(YourFire, true);
 
-                    if (IsSingle != True)
+                    if (!IsSingle)
                         Menus.GameCenterSend("Camera", "SetFire", "1", true);
                 }
                             
@@ -855,7 +847,7 @@ public class Game : MonoBehaviour
 
                 // Reaching WorldPositions.Length makes ends the match early. SpawnBall clamps its
                 // index, so there is never a spot past the last one.
-                if (YourScore == WorldPositions.Length && Menus.GameEnded != True)
+                if (YourScore == WorldPositions.Length && !Menus.GameEnded)
                     StartCoroutine(GameOver());
 
                 KickSource.PlayOneShot(Swish, 1);
@@ -866,18 +858,18 @@ public class Game : MonoBehaviour
             yield return null;
         }
 		
-        if (MadeIt != True)
+        if (!MadeIt)
         {
             Misses++;
 
             // The fire check uses the streak before it is reset, so only a streak long enough to
             // have lit the fire can put it out.
             if (ConsecutiveMakesYou > 3)
-                if (YourFire.active == True)
+                if (YourFire.active)
             {
                 Fire(YourFire, false);
 
-                if (IsSingle != True)
+                if (!IsSingle)
                     Menus.GameCenterSend("Camera", "SetFire", "0", true);
             }
 
@@ -890,8 +882,6 @@ public class Game : MonoBehaviour
     }
     public virtual IEnumerator DetectResultOpp()
     {
-        bool True = true;
-
         float Timer = 0;
 
         Vector3 StartingPosition = BallOpp.transform.position;
@@ -900,7 +890,7 @@ public class Game : MonoBehaviour
 
         bool MadeIt = false;
 
-        while (Timer < 3f && IsResult != True && (Vector3.Distance(BallOpp.transform.position, StartingPosition) < 3f || BallOpp.transform.position.y > 3.76f))
+        while (Timer < 3f && !IsResult && (Vector3.Distance(BallOpp.transform.position, StartingPosition) < 3f || BallOpp.transform.position.y > 3.76f))
         {
             Timer += Time.deltaTime;
 
@@ -908,24 +898,24 @@ public class Game : MonoBehaviour
                 if (BallOpp.transform.position.z > 25.2f)
                     if (BallOpp.transform.position.z < 26.2f)
                         if (Mathf.Abs(BallOpp.transform.position.x) < 0.38f)
-                            if (IsResult != True)
+                            if (!IsResult)
             {
                             MadeIt = true;
 
                             // Against a person the opponent's score comes from the remote
                             // IncrementScore message. Only single-player and replayed matches
                             // count the opponent's goals here, so none is counted twice.
-                            if (IsSingle == True || Menus.IsSim)
+                            if (IsSingle || Menus.IsSim)
                             {
                                 OpponentScore("1");
 
-                                if (OppScore == WorldPositions.Length && Menus.GameEnded != True)
+                                if (OppScore == WorldPositions.Length && !Menus.GameEnded)
                                     StartCoroutine(GameOver());
 
                                 ConsecutiveMakesOpp++;
 
                                 if (ConsecutiveMakesOpp > 3)
-                                    if (OppFire.active != True)
+                                    if (!OppFire.active)
                                     Fire(OppFire, true);
                             }
                             
@@ -937,11 +927,11 @@ public class Game : MonoBehaviour
             yield return null;
         }
 
-        if (IsSingle == True || Menus.IsSim)
-            if (MadeIt != True)
+        if (IsSingle || Menus.IsSim)
+            if (!MadeIt)
             {
                 if (ConsecutiveMakesOpp > 3)
-                    if (OppFire.active == True)
+                    if (OppFire.active)
                         Fire(OppFire, false);
 
                 ConsecutiveMakesOpp = 0;
@@ -950,7 +940,7 @@ public class Game : MonoBehaviour
         yield return new WaitForSeconds(0.7f);
 
         // After the match ends, no new opponent ball is spawned, which stops the simulated loop.
-        if (Menus.GameEnded != True)
+        if (!Menus.GameEnded)
             StartCoroutine(SpawnBallOpp());
     }
     public virtual void SetupGame(int Mode)
@@ -1195,8 +1185,6 @@ public class Game : MonoBehaviour
     }
     public virtual IEnumerator Countdown()
     {
-        bool True = true;
-
         int i = 0;
 
         while (i < 3)
@@ -1242,13 +1230,11 @@ public class Game : MonoBehaviour
 		// are allowed.
 		StartCoroutine("RunTimer", 45);
 
-        if (Menus.IsSim == True)
+        if (Menus.IsSim)
 			StartCoroutine("SimMatch");
 	}
 	public virtual IEnumerator RunTimer(float Duration)
     {
-        bool True = true;
-
         float StartTime = Time.time;
 
         // Resetting LastFire makes the first recorded kick's delay count from the clock start,
@@ -1265,7 +1251,7 @@ public class Game : MonoBehaviour
 			int fraction = (int)(TimeRemaining * 100 % 100);
 			
 			// The half-way mark is set once, when fewer than 20 seconds remain.
-			if(TimeRemaining < 20 && IsHalfWay != True)
+			if(TimeRemaining < 20 && !IsHalfWay)
 			{
 				IsHalfWay = true;
 				PlayerPrefs.SetString("HalfWayDone", "1");
@@ -1321,9 +1307,7 @@ public class Game : MonoBehaviour
     }
     public virtual void ChooseBall(bool IsYou, int Type)
     {
-        bool True = true;
-
-        if (IsYou != True)
+        if (!IsYou)
         {
             // Type 6 is the pro-pack ball. It takes the pro texture and then behaves as type 5 for
             // particles and trail.
@@ -1332,7 +1316,7 @@ public class Game : MonoBehaviour
                 BallOppMat.mainTexture = ProPackTexture;
                 Type = 5;
             }
-            else if (Settings.IsPro != True && Application.platform == RuntimePlatform.IPhonePlayer)
+            else if (!Settings.IsPro && Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 if (Type == 2)
                     BallOppMat.mainTexture = Sport.Equipment[0].Items[3].Texture;
@@ -1349,10 +1333,10 @@ public class Game : MonoBehaviour
                 BallOppMat.mainTexture = Sport.Equipment[0].Items[Type].Texture;
 
             for (int i = 0; i < BallParticlesOpp.Length; i++)
-                if (BallParticlesOpp[i].active == True)
+                if (BallParticlesOpp[i].active)
                     BallParticlesOpp[i].active = false;
 
-            if (Settings.IsPro != True && Application.platform == RuntimePlatform.IPhonePlayer)
+            if (!Settings.IsPro && Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 if (Type == 2)
                     BallParticlesOpp[0].active = true;
@@ -1369,7 +1353,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            if (Settings.IsPro != True && Application.platform == RuntimePlatform.IPhonePlayer)
+            if (!Settings.IsPro && Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 if (Type == 2)
                     BallMat.mainTexture = Sport.Equipment[0].Items[3].Texture;
@@ -1386,10 +1370,10 @@ public class Game : MonoBehaviour
                 BallMat.mainTexture = Sport.Equipment[0].Items[Type].Texture;
 
             for (int i = 0; i < BallParticlesYou.Length; i++)
-                if (BallParticlesYou[i].active == True)
+                if (BallParticlesYou[i].active)
                     BallParticlesYou[i].active = false;
 
-            if (Settings.IsPro != True && Application.platform == RuntimePlatform.IPhonePlayer)
+            if (!Settings.IsPro && Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 if (Type == 2)
                     BallParticlesYou[0].active = true;
@@ -1414,11 +1398,9 @@ public class Game : MonoBehaviour
     }
     public virtual void SlideBall(string message)
     {
-        bool True = true;
-
         // Repeated requests for the state already reached are ignored, so a running slide is not
         // restarted.
-        if ((BallIsIn == True && message == "1") || (BallIsIn != True && message == "0"))
+        if ((BallIsIn && message == "1") || (!BallIsIn && message == "0"))
             return;
 
         StopCoroutine("BallSlideIn");
@@ -1531,8 +1513,6 @@ public class Game : MonoBehaviour
     }
     public virtual IEnumerator GameOver()
     {
-        bool True = true;
-
         Menu.Hid("ALL");
         Menu.Hid("Main");
         Menu.Hid("Ticker");
@@ -1599,7 +1579,7 @@ public class Game : MonoBehaviour
 			
 			VictoryBonus = 100;
 			
-			if (Settings.IsPro != True)
+			if (!Settings.IsPro)
 				CoinsVictory = 5;
 			else
                 CoinsVictory = 15;
@@ -1617,7 +1597,7 @@ public class Game : MonoBehaviour
 
             // Friend wins count only in real matches against a friend. Rematch wins count only
             // outside seasons and playoffs.
-            if (Menus.IsSim != True && Menus.IsFriendMatch)
+            if (!Menus.IsSim && Menus.IsFriendMatch)
                  {
                      Menus.Score("friendWins");
 			
@@ -1628,7 +1608,7 @@ public class Game : MonoBehaviour
                      Menu.Achievement("beatFriend3", (FriendWins * 1f / 50) * 100);
                  }
 
-             if (IsSeason != True && IsPlayoffs != True)
+             if (!IsSeason && !IsPlayoffs)
                  if (Menus.IsRematch)
                  {
                      Saver.Set("RematchWins", Saver.GetInt("RematchWins") + 1);
@@ -1667,7 +1647,7 @@ public class Game : MonoBehaviour
 
                     Menu.Popup(Loc.L("S_Congrats"), Loc.L("S_WonSeason"));
                 }
-                else if (Sport.Ssn_InProgress() != True)
+                else if (!Sport.Ssn_InProgress())
                 {
                     // A season that ends right after the last regular week means the playoffs were
                     // missed. Ending later means elimination in the playoffs.
@@ -1718,7 +1698,7 @@ public class Game : MonoBehaviour
             {
                 Sport.Ssn_GameFinished(false);
 
-                if (Sport.Ssn_InProgress() != True)
+                if (!Sport.Ssn_InProgress())
                 {
                     if (PreviousSeasonWeek == Sport.kSsnWeeksReg)
                         Menu.Popup(Loc.L("S_Sorry"), Loc.L("S_MissedPlayoffs"));
@@ -1784,7 +1764,7 @@ public class Game : MonoBehaviour
 
         // Free builds pay about 5 coins per 26 makes, rounded. A score of 13 gives 3. Pro builds
         // always pay 10.
-        if (Settings.IsPro != True)
+        if (!Settings.IsPro)
             BonusCoins = (int)Mathf.Round(YourScore * 1f / 26 * 5);
         else
             BonusCoins = 10;
@@ -1923,13 +1903,11 @@ public class Game : MonoBehaviour
     }
     public virtual void Fire(GameObject WhichFire, bool EnableIt)
     {
-        bool True = true;
-
         // Both lighting and putting out go through here. Only lighting plays a sound, louder for
         // your own fire than for the opponent's.
         WhichFire.active = EnableIt;
 
-        if (EnableIt == True)
+        if (EnableIt)
             if (WhichFire == YourFire)
             KickSource.PlayOneShot(FireLight, 0.9f);
         else
