@@ -547,7 +547,7 @@ public class Game : MonoBehaviour
 	{
 		StopCoroutine("CameraTrack");
 		// Yaw toward the goal at z 25.613, in degrees, with a slight downward pitch.
-		transform.rotation = Quaternion.Euler(359, Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * 57.29578f, 0);
+		transform.rotation = Quaternion.Euler(359, Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * Mathf.Rad2Deg, 0);
 	}
 	public virtual IEnumerator CameraTrack(Transform Target)
 	{
@@ -614,7 +614,7 @@ public class Game : MonoBehaviour
 
         // Yaw in degrees that faces the goal at z 25.613, x 0. The ball spawns 1.7 units in front
         // of the camera along that heading, at height 2.6.
-        float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * 57.29578f;
+        float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * Mathf.Rad2Deg;
         Vector3 BallSpawnLocation = new Vector3(transform.position.x + (1.7f * Mathf.Sin(Rot * Mathf.Deg2Rad)), 2.6f, transform.position.z + (1.7f * Mathf.Cos(Rot * Mathf.Deg2Rad)));
 
         Kicked = false;
@@ -633,7 +633,7 @@ public class Game : MonoBehaviour
     {
         OppTrail.time = 0;
 
-        float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * 57.29578f;
+        float Rot = Mathf.Atan2(-transform.position.x, -transform.position.z + 25.613f) * Mathf.Rad2Deg;
         Vector3 BallSpawnLocation = new Vector3(transform.position.x + (1.7f * Mathf.Sin(Rot * Mathf.Deg2Rad)), 2.6f, transform.position.z + (1.7f * Mathf.Cos(Rot * Mathf.Deg2Rad)));
 
         // Past the last spot the opponent keeps the spawn computed from the camera position above,
@@ -642,7 +642,7 @@ public class Game : MonoBehaviour
         {
             // Same heading as above, but measured from the opponent's spot, so their ball spawns
             // 1.7 units toward the goal from that spot.
-            Rot = Mathf.Atan2(-WorldPositions[OppScore].x, -WorldPositions[OppScore].y + 25.613f) * 57.29578f;
+            Rot = Mathf.Atan2(-WorldPositions[OppScore].x, -WorldPositions[OppScore].y + 25.613f) * Mathf.Rad2Deg;
             BallSpawnLocation = new Vector3(WorldPositions[OppScore].x + (1.7f * Mathf.Sin(Rot * Mathf.Deg2Rad)), 2.6f, WorldPositions[OppScore].y + (1.7f * Mathf.Cos(Rot * Mathf.Deg2Rad)));
         }
 
@@ -2335,7 +2335,7 @@ public class Game : MonoBehaviour
         PlayoffsRound.text = Loc.L("Round") + ": " + RoundValue + "/" + Sport.kPlfRounds;
 
         // Before the final round only earlier rounds with results are named. The final round shows
-        // the two finalists, read from round 4.
+        // the two finalists, read from the last round.
         if (RoundValue < Sport.kPlfRounds)
         {
             Menu.Sho("PlayoffsNonChampionship");
@@ -2352,7 +2352,7 @@ public class Game : MonoBehaviour
             Menu.Hid("PlayoffsNonChampionship");
             Menu.Sho("PlayoffsChampionship");
 
-            string[] Names = Sport.Plf_NamesByRound(4).Split(new[] { ',' });
+            string[] Names = Sport.Plf_NamesByRound(Sport.kPlfRounds).Split(new[] { ',' });
 
             Menu.Get("PlayoffsNamesChamp1").GetComponent<GUIText>().text = Names[0].ToString();
             Menu.Get("PlayoffsNamesChamp2").GetComponent<GUIText>().text = Names[1].ToString();
@@ -2853,10 +2853,9 @@ public class Game : MonoBehaviour
 
                         if (Sport.Ssn_InProgress() != true)
                         {
-                            // Here the week limit is 16, where GameOver uses kSsnWeeksReg.
-                            if (PreviousWeek == 16)
+                            if (PreviousWeek == Sport.kSsnWeeksReg)
                                 Menu.Popup(Loc.L("S_Sorry"), Loc.L("S_MissedPlayoffs"));
-                            else if (PreviousWeek > 16)
+                            else if (PreviousWeek > Sport.kSsnWeeksReg)
                                 Menu.Popup(Loc.L("S_Sorry"), Loc.L("S_Eliminated"));
                         }
                     }
