@@ -557,7 +557,7 @@ public class Game : MonoBehaviour
 		
 		while(true)
 		{
-			TargetRotation = Quaternion.LookRotation(new Vector3(Mathf.Clamp(Target.transform.position.x, -35, 35)/1, Mathf.Clamp(Target.transform.position.y, 0, 100), Target.transform.position.z) - transform.position);
+			TargetRotation = Quaternion.LookRotation(new Vector3(Mathf.Clamp(Target.transform.position.x, -35, 35), Mathf.Clamp(Target.transform.position.y, 0, 100), Target.transform.position.z) - transform.position);
 	    	transform.rotation = Quaternion.Slerp(transform.rotation, TargetRotation, 1.5f * Time.deltaTime);
 	    	
 	    	// Once the ball passes z 15 the camera slows by 4 per second until it stops.
@@ -1052,9 +1052,8 @@ public class Game : MonoBehaviour
             Ball.GetComponent<Rigidbody>().useGravity = false;
 
             // The opponent ball is moved far below the field so it is out of view in the menu.
-            int Y = -1000;
             Vector3 Position = BallOpp.transform.position;
-            Position.y = Y;
+            Position.y = -1000;
             BallOpp.transform.position = Position;
 			
 			((ParticleEmitter)YourFlair.GetComponent("ParticleEmitter")).useWorldSpace = false;
@@ -1915,9 +1914,7 @@ public class Game : MonoBehaviour
     }
     public virtual void ApplyParticles(GameObject YourOrOpp, int FlairType)
     {
-        Color[] Colors = null;
-
-        Colors = new Color[5];
+        Color[] Colors = new Color[5];
         // FlairType counts from 1, so 1 to 3 pick orange, white and yellow. The alphas fade over
         // the last three keys, 0.7 to 0.4 to 0.1.
         Colors[0] = FlairColors[FlairType - 1];
@@ -2149,11 +2146,9 @@ public class Game : MonoBehaviour
 
             Store4Price.enabled = false;
 
-            float Alpha = 0.2f;
-
             Color NewColor = StoreDoubler.color;
 
-            NewColor.a = Alpha;
+            NewColor.a = 0.2f;
 
             StoreDoubler.color = NewColor;
 
@@ -2163,11 +2158,10 @@ public class Game : MonoBehaviour
         {
             Saver.Set("ProPack", true);
             StoreProPackPrice.enabled = false;
-            float Alpha = 0.2f;
 
             Color NewColor = StoreProPack.color;
 
-            NewColor.a = Alpha;
+            NewColor.a = 0.2f;
 
             StoreProPack.color = NewColor;
 
@@ -2207,10 +2201,8 @@ public class Game : MonoBehaviour
         TickerLevel.text = Loc.L("Level") + " " + Menu.Level();
 
         // The ticker bar is 51 scaled pixels at full progress.
-        float Scale = Menu.Progress() * 51f * Settings.Scale;
-
         Rect FillInset = TickerLevelFill.pixelInset;
-        FillInset.width = Scale;
+        FillInset.width = Menu.Progress() * 51f * Settings.Scale;
         TickerLevelFill.pixelInset = FillInset;
     }
     public virtual void PopularityRetrieved()
@@ -2354,8 +2346,8 @@ public class Game : MonoBehaviour
 
             string[] Names = Sport.Plf_NamesByRound(Sport.kPlfRounds).Split(new[] { ',' });
 
-            Menu.Get("PlayoffsNamesChamp1").GetComponent<GUIText>().text = Names[0].ToString();
-            Menu.Get("PlayoffsNamesChamp2").GetComponent<GUIText>().text = Names[1].ToString();
+            Menu.Get("PlayoffsNamesChamp1").GetComponent<GUIText>().text = Names[0];
+            Menu.Get("PlayoffsNamesChamp2").GetComponent<GUIText>().text = Names[1];
         }
     }
     public virtual void ShowSeason()
@@ -2584,11 +2576,10 @@ public class Game : MonoBehaviour
         if (Saver.GetBoolean("ProPack"))
         {
             StoreProPackPrice.enabled = false;
-            float Alpha = 0.2f;
 
             Color NewColor = StoreProPack.color;
 
-            NewColor.a = Alpha;
+            NewColor.a = 0.2f;
 
             StoreProPack.color = NewColor;
         }
@@ -2596,11 +2587,9 @@ public class Game : MonoBehaviour
         {
             StoreProPackPrice.enabled = true;
 
-            float Alpha = 0.5f;
-
             Color NewColor = StoreProPack.color;
 
-            NewColor.a = Alpha;
+            NewColor.a = 0.5f;
 
             StoreProPack.color = NewColor;
         }
@@ -2608,11 +2597,10 @@ public class Game : MonoBehaviour
         if (Saver.GetBoolean("Doubler"))
         {
             Store4Price.enabled = false;
-            float Alpha = 0.2f;
 
             Color NewColor = StoreDoubler.color;
 
-            NewColor.a = Alpha;
+            NewColor.a = 0.2f;
 
             StoreDoubler.color = NewColor;
         }
@@ -2620,11 +2608,9 @@ public class Game : MonoBehaviour
         {
             Store4Price.enabled = true;
 
-            float Alpha = 0.5f;
-
             Color NewColor = StoreDoubler.color;
 
-            NewColor.a = Alpha;
+            NewColor.a = 0.5f;
 
             StoreDoubler.color = NewColor;
         }
