@@ -2658,13 +2658,13 @@ public class Game : MonoBehaviour
             EquipmentFills[i].pixelInset = FillInset;
         }
 
-        bool UnlockedThisItem = false;
+        bool ItemIsLocked = false;
 
         // Item 0 is always available and an owned pro pack unlocks everything. Any other locked
         // item shows the unlock price and hides the upgrade buttons.
         if (EquipId != 0 && !Menus.Unlocked("Equipment" + EquipmentKind + "_" + EquipId) && Saver.GetBoolean("ProPack") != true)
             {
-                UnlockedThisItem = true;
+                ItemIsLocked = true;
 
                 EquipmentUnlock.gameObject.SetActive(true);
                 EquipmentUnlockCoin.gameObject.SetActive(true);
@@ -2675,7 +2675,7 @@ public class Game : MonoBehaviour
             }
             else
             {
-                UnlockedThisItem = false;
+                ItemIsLocked = false;
 
                 EquipmentUnlock.gameObject.SetActive(false);
                 EquipmentUnlockCoin.gameObject.SetActive(false);
@@ -2688,7 +2688,7 @@ public class Game : MonoBehaviour
             }
 
         for (int i = 0; i < EquipmentUpgrades.Length; i++)
-            if (i < Sport.Equipment[EquipmentKind].UpgradeCategories.Length && !UnlockedThisItem)
+            if (i < Sport.Equipment[EquipmentKind].UpgradeCategories.Length && !ItemIsLocked)
             {
                 EquipmentUpgrades[i].gameObject.SetActive(true);
                 EquipmentUpgradeValues[i].gameObject.SetActive(true);
